@@ -9,7 +9,6 @@ namespace OAuthClient
     using RestSharp;
     using YamlDotNet.RepresentationModel;
     using App.Bootstrap;
-    using UZMv9fEd9xP4LHp1XG;
 
     /// <summary>
     /// Defines the <see cref="OAuthSession" />.
@@ -102,7 +101,7 @@ namespace OAuthClient
         /// <returns>The <see cref="string"/>.</returns>
         internal static string ResolveString(int id)
         {
-            return (string)ResourceStrings.oytTbSIS1P(id);
+            return ResourceStrings.GetString(id);
         }
 
         /// <summary>

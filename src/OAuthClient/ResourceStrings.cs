@@ -1,4 +1,4 @@
-namespace UZMv9fEd9xP4LHp1XG
+namespace OAuthClient
 {
     using System.Collections.Generic;
 
@@ -43,11 +43,11 @@ namespace UZMv9fEd9xP4LHp1XG
         };
 
         /// <summary>
-        /// The oytTbSIS1P.
+        /// The GetString.
         /// </summary>
         /// <param name="id">The id<see cref="int"/>.</param>
-        /// <returns>The <see cref="object"/>.</returns>
-        internal static object oytTbSIS1P(int id)
+        /// <returns>The <see cref="string"/>.</returns>
+        internal static string GetString(int id)
         {
             return Strings[id];
         }
