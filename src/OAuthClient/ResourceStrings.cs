@@ -8,28 +8,28 @@ namespace OAuthClient
     internal static class ResourceStrings
     {
         /// <summary>
-        /// Defines the Scope prefix.
+        /// Defines the prefix of the scopes.
         /// </summary>
-        private const string P = "https://api.ebay.com/oauth/api_scope";
+        private const string Scope = "https://api.ebay.com/oauth/api_scope";
 
         /// <summary>
         /// Defines the Strings. The application's own eBay developer keys go in place of the YOUR-... placeholders.
         /// </summary>
         private static readonly Dictionary<int, string> Strings = new Dictionary<int, string>
         {
-            { 0, P }, { 76, P + "/sell.marketing.readonly" }, { 200, P + "/sell.marketing" },
-            { 306, P + "/sell.inventory.readonly" }, { 430, P + "/sell.inventory" },
-            { 536, P + "/sell.account.readonly" }, { 656, P + "/sell.account" },
-            { 758, P + "/sell.fulfillment.readonly" }, { 886, P + "/sell.fulfillment" },
-            { 996, P + "/sell.analytics.readonly" }, { 1120, P + "/sell.finances" },
-            { 1224, P + "/sell.payment.dispute" }, { 1342, P + "/commerce.identity.readonly" },
-            { 1472, P + "/buy.order.readonly" }, { 1586, P + "/buy.guest.order" },
-            { 1694, P + "/sell.marketplace.insights.readonly" }, { 1840, P + "/commerce.catalog.readonly" },
-            { 1968, P + "/buy.shopping.cart" }, { 2080, P + "/buy.offer.auction" },
-            { 2192, P + "/commerce.identity.email.readonly" }, { 2334, P + "/commerce.identity.phone.readonly" },
-            { 2476, P + "/commerce.identity.address.readonly" }, { 2622, P + "/commerce.identity.name.readonly" },
-            { 2762, P + "/commerce.identity.status.readonly" }, { 2906, P + "/sell.item.draft" },
-            { 3014, P + "/sell.item" },
+            { 0, Scope }, { 76, Scope + "/sell.marketing.readonly" }, { 200, Scope + "/sell.marketing" },
+            { 306, Scope + "/sell.inventory.readonly" }, { 430, Scope + "/sell.inventory" },
+            { 536, Scope + "/sell.account.readonly" }, { 656, Scope + "/sell.account" },
+            { 758, Scope + "/sell.fulfillment.readonly" }, { 886, Scope + "/sell.fulfillment" },
+            { 996, Scope + "/sell.analytics.readonly" }, { 1120, Scope + "/sell.finances" },
+            { 1224, Scope + "/sell.payment.dispute" }, { 1342, Scope + "/commerce.identity.readonly" },
+            { 1472, Scope + "/buy.order.readonly" }, { 1586, Scope + "/buy.guest.order" },
+            { 1694, Scope + "/sell.marketplace.insights.readonly" }, { 1840, Scope + "/commerce.catalog.readonly" },
+            { 1968, Scope + "/buy.shopping.cart" }, { 2080, Scope + "/buy.offer.auction" },
+            { 2192, Scope + "/commerce.identity.email.readonly" }, { 2334, Scope + "/commerce.identity.phone.readonly" },
+            { 2476, Scope + "/commerce.identity.address.readonly" }, { 2622, Scope + "/commerce.identity.name.readonly" },
+            { 2762, Scope + "/commerce.identity.status.readonly" }, { 2906, Scope + "/sell.item.draft" },
+            { 3014, Scope + "/sell.item" },
             { 3110, "appid" }, { 3124, "YOUR-SANDBOX-APP-ID" },
             { 3200, "certid" }, { 3216, "YOUR-SANDBOX-CERT-ID" },
             { 3292, "devid" }, { 3306, "YOUR-DEV-ID" },
