@@ -16,9 +16,9 @@ namespace OAuthClient
     internal class OAuthSession : IDisposable
     {
         /// <summary>
-        /// Defines the IsSandBox_Config_1.
+        /// Defines the isSandBox.
         /// </summary>
-        private bool IsSandBox_Config_1 = false;
+        private bool isSandBox = false;
 
         /// <summary>
         /// Defines the apiClient.
@@ -80,13 +80,13 @@ namespace OAuthClient
         /// <summary>
         /// Initializes a new instance of the <see cref="OAuthSession"/> class.
         /// </summary>
-        /// <param name="IsSandBox_Config_1">The IsSandBox_Config_1<see cref="bool"/>.</param>
-        public OAuthSession(bool IsSandBox_Config_1)
+        /// <param name="isSandBox">The isSandBox<see cref="bool"/>.</param>
+        public OAuthSession(bool isSandBox)
         {
             Bootstrapper.Warmup();
             Initialize();
-            SetSandbox(IsSandBox_Config_1);
-            Initialize(IsSandBox_Config_1);
+            SetSandbox(isSandBox);
+            Initialize(isSandBox);
             using (MemoryStream stream = new MemoryStream(Encoding.ASCII.GetBytes(BuildCredentialsYaml())))
             using (StreamReader reader = new StreamReader(stream))
             {
@@ -159,16 +159,16 @@ namespace OAuthClient
         /// <returns>The <see cref="bool"/>.</returns>
         internal bool IsSandbox()
         {
-            return IsSandBox_Config_1;
+            return isSandBox;
         }
 
         /// <summary>
         /// The SetSandbox.
         /// </summary>
-        /// <param name="IsSandBox_Config_1">The IsSandBox_Config_1<see cref="bool"/>.</param>
-        internal void SetSandbox(bool IsSandBox_Config_1)
+        /// <param name="isSandBox">The isSandBox<see cref="bool"/>.</param>
+        internal void SetSandbox(bool isSandBox)
         {
-            this.IsSandBox_Config_1 = IsSandBox_Config_1;
+            this.isSandBox = isSandBox;
         }
         #region Initial Setting
 
@@ -183,10 +183,10 @@ namespace OAuthClient
         /// <summary>
         /// The Initialize.
         /// </summary>
-        /// <param name="IsSandBox_Config_1">The IsSandBox_Config_1<see cref="bool"/>.</param>
-        private void Initialize(bool IsSandBox_Config_1)
+        /// <param name="isSandBox">The isSandBox<see cref="bool"/>.</param>
+        private void Initialize(bool isSandBox)
         {
-            if (IsSandBox_Config_1)
+            if (isSandBox)
             {
                 environment = eBay.ApiClient.Auth.OAuth2.Model.OAuthEnvironment.SANDBOX;
             }
