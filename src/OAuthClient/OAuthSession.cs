@@ -23,7 +23,7 @@ namespace OAuthClient
         /// <summary>
         /// Defines the apiClient.
         /// </summary>
-        private object apiClient;
+        private eBay.ApiClient.Auth.OAuth2.OAuth2Api apiClient;
 
         /// <summary>
         /// Defines the environment.
@@ -311,7 +311,7 @@ namespace OAuthClient
         {
             try
             {
-                _authorizationUrl = ((eBay.ApiClient.Auth.OAuth2.OAuth2Api)apiClient).GenerateUserAuthorizationUrl(
+                _authorizationUrl = apiClient.GenerateUserAuthorizationUrl(
                     environment,
                     IsSandbox() ? SandboxScopes : ProductionScopes,
                     state
@@ -410,15 +410,15 @@ namespace OAuthClient
             eBay.ApiClient.Auth.OAuth2.Model.OAuthResponse response = null;
             if (tokenType == ResolveString(3802))
             {
-                response = ((eBay.ApiClient.Auth.OAuth2.OAuth2Api)apiClient).GetApplicationToken(environment, ApplicationScopes);
+                response = apiClient.GetApplicationToken(environment, ApplicationScopes);
             }
             else if (tokenType == ResolveString(3844))
             {
-                response = ((eBay.ApiClient.Auth.OAuth2.OAuth2Api)apiClient).ExchangeCodeForAccessToken(environment, AuthorizationCode);
+                response = apiClient.ExchangeCodeForAccessToken(environment, AuthorizationCode);
             }
             else if (tokenType == ResolveString(3938))
             {
-                response = ((eBay.ApiClient.Auth.OAuth2.OAuth2Api)apiClient).GetAccessToken(environment, RefreshToken,
+                response = apiClient.GetAccessToken(environment, RefreshToken,
                     IsSandbox() ? SandboxScopes : ProductionScopes);
             }
             if (!string.IsNullOrEmpty(response.ErrorMessage))
