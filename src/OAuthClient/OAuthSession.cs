@@ -240,19 +240,19 @@ namespace OAuthClient
         internal string AuthorizationCode { get; set; }
 
         /// <summary>
-        /// The GetAccessToken2.
+        /// The GetApplicationAccessToken.
         /// </summary>
         /// <returns>The <see cref="string"/>.</returns>
-        internal string GetAccessToken2()
+        internal string GetApplicationAccessToken()
         {
             return _applicationAccessToken;
         }
 
         /// <summary>
-        /// The SetAccessToken.
+        /// The SetApplicationAccessToken.
         /// </summary>
         /// <param name="value">The value<see cref="string"/>.</param>
-        internal void SetAccessToken(string value)
+        internal void SetApplicationAccessToken(string value)
         {
             _applicationAccessToken = value;
         }
@@ -263,19 +263,19 @@ namespace OAuthClient
         internal string RefreshToken { get; set; }
 
         /// <summary>
-        /// The GetCachedRefreshToken.
+        /// The GetCachedUserAccessToken.
         /// </summary>
         /// <returns>The <see cref="string"/>.</returns>
-        internal string GetCachedRefreshToken()
+        internal string GetCachedUserAccessToken()
         {
             return _userAccessToken;
         }
 
         /// <summary>
-        /// The SetCachedRefreshToken.
+        /// The SetCachedUserAccessToken.
         /// </summary>
         /// <param name="value">The value<see cref="string"/>.</param>
-        internal void SetCachedRefreshToken(string value)
+        internal void SetCachedUserAccessToken(string value)
         {
             _userAccessToken = value;
         }

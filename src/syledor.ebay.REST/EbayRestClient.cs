@@ -67,7 +67,7 @@ namespace syledor.ebay.REST
             {
                 oauthClient.RefreshToken = this.RefreshToken;
                 oauthClient.RefreshAccessToken();
-                return oauthClient.GetCachedRefreshToken();
+                return oauthClient.GetCachedUserAccessToken();
             }
             catch { throw; }
         }
@@ -82,7 +82,7 @@ namespace syledor.ebay.REST
                 LastRequest = WebRequest.Create(url);
                 
                 LastRequest.Credentials = CredentialCache.DefaultCredentials;
-                LastRequest.Headers.Add("Authorization: Bearer " + oauthClient.GetCachedRefreshToken());
+                LastRequest.Headers.Add("Authorization: Bearer " + oauthClient.GetCachedUserAccessToken());
                 LastRequest.Headers.Add("X-EBAY-C-MARKETPLACE-ID: " + marketplaceid);
                 LastRequest.Headers.Add( "Accept:application/json" );
                 
