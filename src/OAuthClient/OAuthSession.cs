@@ -349,7 +349,7 @@ namespace OAuthClient
         {
             try
             {
-                var response = ExchangeRefreshTokenForAccessToken(ResolveString(3802));
+                var response = RequestToken(ResolveString(3802));
                 token = response?.AccessToken;
                 _applicationAccessToken = token?.Token;
                 return _applicationAccessToken;
@@ -368,7 +368,7 @@ namespace OAuthClient
         {
             try
             {
-                var response = ExchangeRefreshTokenForAccessToken(ResolveString(3844));
+                var response = RequestToken(ResolveString(3844));
                 token = response?.RefreshToken;
                 RefreshToken = token?.Token;
                 return RefreshToken;
@@ -388,7 +388,7 @@ namespace OAuthClient
         {
             try
             {
-                var response = ExchangeRefreshTokenForAccessToken(ResolveString(3938));
+                var response = RequestToken(ResolveString(3938));
                 token = response?.AccessToken;
                 _userAccessToken = token?.Token;
                 return _userAccessToken;
@@ -401,22 +401,22 @@ namespace OAuthClient
         }
 
         /// <summary>
-        /// The ExchangeRefreshTokenForAccessToken.
+        /// The RequestToken.
         /// </summary>
-        /// <param name="tokenType">The tokenType<see cref="string"/>.</param>
+        /// <param name="apiMethod">The apiMethod<see cref="string"/>.</param>
         /// <returns>The <see cref="eBay.ApiClient.Auth.OAuth2.Model.OAuthResponse"/>.</returns>
-        private eBay.ApiClient.Auth.OAuth2.Model.OAuthResponse ExchangeRefreshTokenForAccessToken(string tokenType)
+        private eBay.ApiClient.Auth.OAuth2.Model.OAuthResponse RequestToken(string apiMethod)
         {
             eBay.ApiClient.Auth.OAuth2.Model.OAuthResponse response = null;
-            if (tokenType == ResolveString(3802))
+            if (apiMethod == ResolveString(3802))
             {
                 response = apiClient.GetApplicationToken(environment, ApplicationScopes);
             }
-            else if (tokenType == ResolveString(3844))
+            else if (apiMethod == ResolveString(3844))
             {
                 response = apiClient.ExchangeCodeForAccessToken(environment, AuthorizationCode);
             }
-            else if (tokenType == ResolveString(3938))
+            else if (apiMethod == ResolveString(3938))
             {
                 response = apiClient.GetAccessToken(environment, RefreshToken,
                     IsSandbox() ? SandboxScopes : ProductionScopes);
