@@ -115,19 +115,19 @@ namespace OAuthClient
             {
                 var config = new YamlMappingNode();
 
-                var api = new YamlMappingNode();
-                api.Add(ResolveString(3110), ResolveString(3124));
-                api.Add(ResolveString(3200), ResolveString(3216));
-                api.Add(ResolveString(3292), ResolveString(3306));
-                api.Add(ResolveString(3382), ResolveString(3408));
-
-                config.Add(ResolveString(3488), api);
                 var sandbox = new YamlMappingNode();
-                sandbox.Add(ResolveString(3110), ResolveString(3532));
-                sandbox.Add(ResolveString(3200), ResolveString(3608));
+                sandbox.Add(ResolveString(3110), ResolveString(3124));
+                sandbox.Add(ResolveString(3200), ResolveString(3216));
                 sandbox.Add(ResolveString(3292), ResolveString(3306));
-                sandbox.Add(ResolveString(3382), ResolveString(3684));
-                config.Add(ResolveString(3762), sandbox);
+                sandbox.Add(ResolveString(3382), ResolveString(3408));
+
+                config.Add(ResolveString(3488), sandbox);
+                var production = new YamlMappingNode();
+                production.Add(ResolveString(3110), ResolveString(3532));
+                production.Add(ResolveString(3200), ResolveString(3608));
+                production.Add(ResolveString(3292), ResolveString(3306));
+                production.Add(ResolveString(3382), ResolveString(3684));
+                config.Add(ResolveString(3762), production);
 
                 doc = new YamlDocument(config);
             }
