@@ -111,7 +111,6 @@ namespace OAuthClient
         private string BuildCredentialsYaml()
         {
             YamlDocument doc;
-            YamlStream ymlWriter;
             {
                 var config = new YamlMappingNode();
 
@@ -132,10 +131,9 @@ namespace OAuthClient
                 doc = new YamlDocument(config);
             }
             {
-                ymlWriter = new YamlStream(doc);
                 using (StringWriter writer = new StringWriter(new StringBuilder()))
                 {
-                    ymlWriter.Save(writer);
+                    new YamlStream(doc).Save(writer);
                     return writer.ToString();
                 }
             }
